@@ -39,12 +39,12 @@ public class AnimationUnlockCharacter : MonoBehaviour
 		}
 		// Unscaled time, so the overlay still closes after 3 s while the game is paused.
 		LeanTween.delayedCall(timeToDestroy, (Action)CloseLayer).setIgnoreTimeScale(useUnScaledTime: true);
-		uiLayersController.AddLayer(base.gameObject, animate: false);
+		uiLayersController.AddLayer(base.gameObject, disableLastLayer: false);
 	}
 
 	private void CloseLayer()
 	{
 		// Closes whichever layer is on top, assumed to be this one.
-		uiLayersController.CloseLastLayer(closeImmediately: true);
+		uiLayersController.CloseLastLayer(destroyLayer: true);
 	}
 }

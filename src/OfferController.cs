@@ -103,7 +103,7 @@ public class OfferController : MonoBehaviour {
 
 	public bool IsAvailable(){
 		return !isShowing && !isShowingRate && (PlayerPrefs.GetInt("playerWave") >= ConfigPrefsController.offerMinWave)
-			&& PlayerPrefs.GetInt("offerWave") <= 0  && ( MainController.worldScreen == WorldScreens.Battle || SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MapScene"))
+			&& PlayerPrefs.GetInt("offerWave") <= 0  && ( MainController.worldScreen == WorldScreen.Battle || SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MapScene"))
 			&& StationEngineIAP.offersExist;
 	}
 

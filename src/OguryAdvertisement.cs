@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static StationEngineFirebase;
 
 public class OguryEULAHandler : WPresage.IEulaHandler
 {

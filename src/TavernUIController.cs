@@ -483,8 +483,8 @@ public class TavernUIController : MonoBehaviour
 	void ShowTavernHeroReward(int heroUnlockedIndex)
 	{
 		GameObject newUnlockedWindow = Instantiate(Resources.Load("Canvas/Character/CanvasNewCharacter")) as GameObject;
-		UIUnlockCharacter display = newUnlockedWindow.GetComponent<UIUnlockCharacter>();
-		display.Initialize(ArmyType.Heroe, heroUnlockedIndex);
+		AnimationUnlockCharacter display = newUnlockedWindow.GetComponent<AnimationUnlockCharacter>();
+		display.Initialize(heroUnlockedIndex);
 	}
 	#endregion
 
