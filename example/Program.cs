@@ -1,7 +1,7 @@
 // The start: a short console host that plays Unity's part for the game's scripts. It builds the scenes in
 // code (Scenes.cs), runs fixed frames, and passes on typed clicks, keys and touches, one command a line:
-//   wait SECONDS | click OBJECT [METHOD [ARG]] | key KEY | touch [PHASE[:dx,dy] ...] | scene NAME
-//   set KEY VALUE | show | prefs
+//   wait SECONDS | click OBJECT [METHOD [ARG ...]] | open PREFAB | key KEY | touch [PHASE[:dx,dy] ...]
+//   scene NAME | set KEY VALUE | show | prefs
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,6 +34,7 @@ public static class Host
 	public static void Start(string scene)
 	{
 		EngineLoop.Reset();
+		StationInjector.the = new StationInjector();
 		Scenes.Register();
 		if (scene != null)
 		{
@@ -58,7 +59,11 @@ public static class Host
 				}
 				break;
 			case "click":
-				Click(words[1], words.Length > 2 ? words[2] : null, words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+				Click(words[1], words.Length > 2 ? words[2] : null, words.Skip(3).ToArray());
+				EngineLoop.EndFrame();
+				break;
+			case "open":
+				EngineLoop.Call(() => UnityEngine.Object.Instantiate(Resources.Load(words[1])));
 				EngineLoop.EndFrame();
 				break;
 			case "key":
@@ -128,10 +133,10 @@ public static class Host
 	}
 
 	/// <summary>
-	/// What a button wired in a scene does: METHOD (any access level, with ARG) on the component that has
-	/// it; with no METHOD, the object's Button, if it is interactable.
+	/// What a button wired in a scene does: METHOD (any access level, with its ARGs) on the component that
+	/// has it; with no METHOD, the object's Button, if it is interactable.
 	/// </summary>
-	static void Click(string name, string method, string argument)
+	static void Click(string name, string method, string[] arguments)
 	{
 		GameObject target = Find(name);
 		if (target == null)
@@ -153,10 +158,10 @@ public static class Host
 		foreach (Component component in target.GetComponents<Component>())
 		{
 			MethodInfo found = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-				.FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (argument == null ? 0 : 1));
+				.FirstOrDefault(m => m.Name == method && m.GetParameters().Length == arguments.Length);
 			if (found != null)
 			{
-				object[] values = argument == null ? null : new[] { Value(argument, found.GetParameters()[0].ParameterType) };
+				object[] values = arguments.Select((a, i) => Value(a, found.GetParameters()[i].ParameterType)).ToArray();
 				EngineLoop.Call(() =>
 				{
 					object result = found.Invoke(component, values);
@@ -177,10 +182,11 @@ public static class Host
 		{
 			return Enum.Parse(type, text);
 		}
-		if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
 		{
-			GameObject go = Find(text);
-			return type == typeof(GameObject) ? go : go?.GetComponent(type);
+			// "@Path" is an asset; any other name an active object, or its component of that type.
+			GameObject go = text.StartsWith("@") ? null : Find(text);
+			return text.StartsWith("@") ? Resources.Load(text.Substring(1)) : type == typeof(GameObject) ? go : go?.GetComponent(type);
 		}
 		return type == typeof(string) ? text : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}

@@ -63,28 +63,11 @@ public class LTDescr
 		return this;
 	}
 
-	/// <summary>
-	/// Every ease interpolates linearly here.
-	/// </summary>
-	public LTDescr setEase(LeanTweenType easeType)
-	{
-		return this;
-	}
-
-	public LTDescr setEaseLinear()
-	{
-		return this;
-	}
-
-	public LTDescr setEaseOutElastic()
-	{
-		return this;
-	}
-
-	public LTDescr setEaseInOutBack()
-	{
-		return this;
-	}
+	// Every ease interpolates linearly here.
+	public LTDescr setEase(LeanTweenType easeType) { return this; }
+	public LTDescr setEaseLinear() { return this; }
+	public LTDescr setEaseOutElastic() { return this; }
+	public LTDescr setEaseInOutBack() { return this; }
 
 	public LTDescr setIgnoreTimeScale(bool useUnScaledTime)
 	{
@@ -180,14 +163,8 @@ public class LTDescr
 		if (loop == Loop.None && t >= 1f)
 		{
 			done = true;
-			if (onComplete != null)
-			{
-				onComplete();
-			}
-			if (onCompleteObject != null)
-			{
-				onCompleteObject(onCompleteParam);
-			}
+			onComplete?.Invoke();
+			onCompleteObject?.Invoke(onCompleteParam);
 		}
 	}
 
@@ -243,16 +220,10 @@ public class LTDescr
 				WriteColor(t >= 1f ? toColor : Color.Lerp(fromColor, toColor, t));
 				break;
 			case Kind.ValueFloat:
-				if (onUpdateFloat != null)
-				{
-					onUpdateFloat(Lerp(from.x, to.x, t));
-				}
+				onUpdateFloat?.Invoke(Lerp(from.x, to.x, t));
 				break;
 			case Kind.ValueColor:
-				if (onUpdateColor != null)
-				{
-					onUpdateColor(t >= 1f ? toColor : Color.Lerp(fromColor, toColor, t));
-				}
+				onUpdateColor?.Invoke(t >= 1f ? toColor : Color.Lerp(fromColor, toColor, t));
 				break;
 		}
 	}
@@ -264,16 +235,8 @@ public class LTDescr
 
 	Color ReadColor()
 	{
-		if (graphic != null)
-		{
-			return graphic.color;
-		}
-		if (renderer != null)
-		{
-			SpriteRenderer sprite = renderer as SpriteRenderer;
-			return sprite != null ? sprite.color : renderer.material.color;
-		}
-		return toColor;
+		SpriteRenderer sprite = renderer as SpriteRenderer;
+		return graphic != null ? graphic.color : sprite != null ? sprite.color : renderer != null ? renderer.material.color : toColor;
 	}
 
 	void WriteColor(Color color)
