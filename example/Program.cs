@@ -1,7 +1,7 @@
 // The start: a short console host that plays Unity's part for the game's scripts. It builds the scenes in
 // code (Scenes.cs), runs fixed frames, and passes on typed clicks, keys and touches, one command a line:
 //   wait SECONDS | click OBJECT [METHOD [ARG ...]] | open PREFAB | key KEY | touch [PHASE[:dx,dy] ...]
-//   scene NAME | set KEY VALUE | show | prefs
+//   scene NAME | set KEY VALUE | show [OBJECT] | prefs
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -91,9 +91,16 @@ public static class Host
 				}
 				break;
 			case "show":
-				foreach (GameObject root in EngineLoop.roots)
+				if (words.Length > 1)
 				{
-					Show(root, "");
+					Inspect(Find(words[1]));
+				}
+				else
+				{
+					foreach (GameObject root in EngineLoop.roots)
+					{
+						Show(root, "");
+					}
 				}
 				break;
 			case "prefs":
@@ -204,6 +211,25 @@ public static class Host
 		string[] parts = text.Split(':');
 		float[] delta = parts.Length > 1 ? parts[1].Split(',').Select(Parse).ToArray() : new float[] { 0f, 0f };
 		return new Touch { fingerId = finger, phase = Enum.Parse<TouchPhase>(parts[0], true), deltaPosition = new Vector2(delta[0], delta[1]) };
+	}
+
+	/// <summary>
+	/// One object's components with their public fields.
+	/// </summary>
+	static void Inspect(GameObject go)
+	{
+		foreach (Component component in go?.GetComponents<Component>() ?? new Component[0])
+		{
+			Console.WriteLine(component.GetType().Name + ": " + string.Join(", ", component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+				.Where(f => f.DeclaringType != typeof(UnityEngine.Object)).Select(f => f.Name + "=" + Describe(f.GetValue(component)))));
+		}
+	}
+
+	static string Describe(object value)
+	{
+		return value is System.Collections.IEnumerable items && !(value is string)
+			? "[" + string.Join(" ", items.Cast<object>().Select(Describe)) + "]"
+			: Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
