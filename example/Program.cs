@@ -214,14 +214,18 @@ public static class Host
 	}
 
 	/// <summary>
-	/// One object's components with their public fields.
+	/// One object's components with their public fields, and the engine's settable properties.
 	/// </summary>
 	static void Inspect(GameObject go)
 	{
 		foreach (Component component in go?.GetComponents<Component>() ?? new Component[0])
 		{
-			Console.WriteLine(component.GetType().Name + ": " + string.Join(", ", component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
-				.Where(f => f.DeclaringType != typeof(UnityEngine.Object)).Select(f => f.Name + "=" + Describe(f.GetValue(component)))));
+			IEnumerable<MemberInfo> members = component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+				.Concat<MemberInfo>(component.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanWrite
+					&& p.DeclaringType.Namespace.StartsWith("UnityEngine") && p.DeclaringType != typeof(Component) && p.Name != "parent"))
+				.Where(m => m.DeclaringType != typeof(UnityEngine.Object));
+			Console.WriteLine(component.GetType().Name + ": " + string.Join(", ", members.Select(m => m.Name + "="
+				+ Describe(m is FieldInfo f ? f.GetValue(component) : ((PropertyInfo)m).GetValue(component)))));
 		}
 	}
 

@@ -51,7 +51,7 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
+		public float fillAmount { get; set; } = 1f;
 	}
 
 	public class Text : Graphic
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
 
 	public class Selectable : Behaviour
 	{
-		public bool interactable = true;
+		public bool interactable { get; set; } = true;
 	}
 
 	public class Button : Selectable
@@ -80,12 +80,12 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public bool isOn;
+		public bool isOn { get; set; }
 	}
 
 	public class Slider : Selectable
 	{
-		public float value;
+		public float value { get; set; }
 	}
 }
 
