@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The general's technology window, showing the XP put into technologies.
+/// The general's technology window, showing the XP put into technologies; an update also refreshes the
+/// gems counter, which a reset spends.
 /// </summary>
 public class UIGeneralTechnology : MonoBehaviour
 {
@@ -21,5 +22,6 @@ public class UIGeneralTechnology : MonoBehaviour
 	public void UpdateWindow()
 	{
 		textXP.text = PlayerPrefsController.generalTechnologyXP.ToString("###,###,##0");
+		StationInjector.the.InjectInstance<UIController>().UpdateUIGems(false);
 	}
 }

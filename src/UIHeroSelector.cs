@@ -168,8 +168,9 @@ public class UIHeroSelector : MonoBehaviour
         // same order.
         characterCard.sprite = heroSprites[_heroData.heroIndex];
         
+        upgradeButton.interactable = true;
         // At max level the next-level fields and the price show the "max" label, and upgrading is
-        // disabled. Nothing in this method enables the upgrade button again.
+        // disabled.
         if (_heroData.maxLevel)
         {
             nextLevelHP.text = textMaxBig;
