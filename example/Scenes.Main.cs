@@ -20,8 +20,9 @@ public static partial class Scenes
 		Add<UIController>(ui, u => u.textGems = Add<Text>(Child(ui, "Gems")));
 
 		GameObject castle = Root("Castle");
-		Add<UpgradesController>(castle, u => u.tavernBuilding = Child(castle, "TavernBuilding"));
-		GameObject icon = Child(castle, "TavernIcon");
+		GameObject building = Child(castle, "TavernBuilding");
+		Add<UpgradesController>(castle, u => u.tavernBuilding = building);
+		GameObject icon = Child(building, "TavernIcon");
 		GameObject iconCanvas = Child(icon, "IconCanvas");
 		GameObject background = Child(iconCanvas, "ProgressBackground");
 		GameObject bartender = Child(icon, "Bartender");

@@ -305,11 +305,11 @@ public class TavernUIIcon : MonoBehaviour
 
     public void TryIconGlow()
     {
-        // Glow needs time to be online, a glow reason, no tavern window, and the Castle screen. A
-        // destroyed window compares equal to null, so the glow can return after it closes.
+        // Glow needs time to be online, a glow reason, no open tavern window, and the Castle screen.
+        // A closed window is inactive before its destruction, so the glow returns as it closes.
         if ((this.timeRetriever.status == AbstractStationEngineComponent.ComponentStatus.INITIALIZED)
             && (CheckTavernGlow())
-            && (this.tavernWindow == null) && (MainController.worldScreen == WorldScreen.Castle))
+            && (this.tavernWindow == null || !this.tavernWindow.activeSelf) && (MainController.worldScreen == WorldScreen.Castle))
         {
             this.glowImage.enabled = true;
             float time = 0.4f;

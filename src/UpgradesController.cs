@@ -19,6 +19,11 @@ public class UpgradesController : MonoBehaviour
 		StationInjector.the.SetObject<UpgradesController>(this);
 	}
 
+	void Start()
+	{
+		TrySetTavern();
+	}
+
 	public void SetInitialStructure(bool withHeroes)
 	{
 		TrySetTavern();

@@ -51,7 +51,16 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount { get; set; } = 1f;
+		[SerializeField] float fill = 1f;
+
+		/// <summary>
+		/// Kept within 0..1, as in Unity.
+		/// </summary>
+		public float fillAmount
+		{
+			get { return fill; }
+			set { fill = Mathf.Clamp01(value); }
+		}
 	}
 
 	public class Text : Graphic
