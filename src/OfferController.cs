@@ -87,10 +87,8 @@ public class OfferController : MonoBehaviour {
 			PlayerPrefs.SetInt("offerWave", ConfigPrefsController.offerWaveFlag);
 		}
 
-		if(timeLeft >= 0){
-			if(offerMenu != null){
-				offerMenu.CloseWindow ();
-			}
+		if(offerMenu != null){
+			offerMenu.CloseWindow ();
 		}
 		timeLeft = 0;
 		PlayerPrefs.SetFloat ("offerTimeLeft", timeLeft);

@@ -105,6 +105,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.DeleteAll();
+			Application.ClearHandlers();
 			Random.InitState(0);
 		}
 

@@ -148,7 +148,13 @@ namespace UnityEngine
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-		public static event LogCallback logMessageReceived;
+		public static event LogCallback logMessageReceived
+		{
+			add { handlers += value; }
+			remove { handlers -= value; }
+		}
+
+		static LogCallback handlers;
 
 		public static string version { get { return "1.0"; } }
 
@@ -162,9 +168,17 @@ namespace UnityEngine
 			Environment.Exit(134);
 		}
 
+		/// <summary>
+		/// Stand-in only (EngineLoop.Reset): no handler stays subscribed.
+		/// </summary>
+		internal static void ClearHandlers()
+		{
+			handlers = null;
+		}
+
 		internal static void Raise(string condition, string stackTrace, LogType type)
 		{
-			logMessageReceived?.Invoke(condition, stackTrace, type);
+			handlers?.Invoke(condition, stackTrace, type);
 		}
 	}
 
