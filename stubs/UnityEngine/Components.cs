@@ -147,7 +147,6 @@ namespace UnityEngine
 
 		public bool allowSceneActivation { get; set; } = true;
 		public float progress { get; internal set; }
-		public bool isDone { get { return progress >= 1f; } }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

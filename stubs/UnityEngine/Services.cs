@@ -16,23 +16,18 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static int frameCount { get; private set; }
 
 		internal static void Advance(float seconds)
 		{
 			unscaledDeltaTime = seconds;
 			deltaTime = seconds * timeScale;
 			time += deltaTime;
-			unscaledTime += seconds;
-			frameCount++;
 		}
 
 		internal static void Reset()
 		{
 			timeScale = 1f;
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
-			frameCount = 0;
+			deltaTime = unscaledDeltaTime = time = 0f;
 		}
 	}
 

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		public void Invoke()
 		{
@@ -109,8 +107,6 @@ namespace UnityEngine.SceneManagement
 		public string name { get; }
 
 		public Scene(string name) { this.name = name; }
-
-		public bool IsValid() { return name != null; }
 
 		public static bool operator ==(Scene a, Scene b) { return a.name == b.name; }
 		public static bool operator !=(Scene a, Scene b) { return a.name != b.name; }
