@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Untyped event whose callbacks run in registration order; a dispatchCount of -1 means never
-/// removed.
+/// removed. Each signal and its callbacks are listed, with where they came from, in DebugStationSignal.
 /// </summary>
 public class StationSignal
 {
@@ -21,17 +21,45 @@ public class StationSignal
 	}
 
 	public LinkedList<StationSignalHandle> callbackList;
+	private StationSignalDebugData debugData;
 	
 	public delegate void SignalCallback();
 
 	public StationSignal()
 	{
 		this.callbackList = new LinkedList<StationSignalHandle>();
+
+		string className;
+		int classLine;
+		DebugUtils.GetParentClassAndLine(out className, out classLine);
+		debugData = new StationSignalDebugData(this, className, classLine);
+		DebugStationSignal.dataActiveSignals.Add(debugData);
+	}
+
+	/// <summary>
+	/// Registers the handle and records where it came from in the signal's debug entry.
+	/// </summary>
+	private void AddHandle(StationSignalHandle handle)
+	{
+		callbackList.AddLast(handle);
+
+		string className;
+		int classLine;
+		DebugUtils.GetParentClassAndLine(out className, out classLine);
+		debugData.callbackDebug.Add(new StationSignalCallbackDebugData(this, handle, className, classLine));
+		DebugStationSignal.dirty = true;
+	}
+
+	private void RemoveNode(LinkedListNode<StationSignalHandle> node)
+	{
+		debugData.callbackDebug.RemoveAll(data => data.callback == node.Value);
+		callbackList.Remove(node);
+		DebugStationSignal.dirty = true;
 	}
 
 	public void AddSingleCallback(SignalCallback callback)
 	{
-		callbackList.AddLast(new StationSignalHandle(callback, 1));
+		AddHandle(new StationSignalHandle(callback, 1));
 	}
 	
 	/// <summary>
@@ -41,13 +69,13 @@ public class StationSignal
 	{
 		if (count > 0)
 		{
-			callbackList.AddLast(new StationSignalHandle(callback, count));
+			AddHandle(new StationSignalHandle(callback, count));
 		}
 	}
 	
 	public void AddCallback(SignalCallback callback)
 	{
-		callbackList.AddLast(new StationSignalHandle(callback, -1));
+		AddHandle(new StationSignalHandle(callback, -1));
 	}
 	
 	/// <summary>
@@ -81,7 +109,7 @@ public class StationSignal
 
 			if (handle.callback == callback)
 			{
-				callbackList.Remove(node);
+				RemoveNode(node);
 
 				if (!removeAll)
 				{
@@ -96,6 +124,8 @@ public class StationSignal
 	public void RemoveAllCallbacks()
 	{
 		callbackList.Clear();
+		debugData.callbackDebug.Clear();
+		DebugStationSignal.dirty = true;
 	}
 	
 	public void Dispatch()
@@ -128,7 +158,7 @@ public class StationSignal
 					// nextNode pointing into a detached chain.
 					if (callbackList.Contains(node.Value))
 					{
-						callbackList.Remove(node);
+						RemoveNode(node);
 					}
 				}
 			}

@@ -15,13 +15,6 @@ public class SceneTests : HostTest
 	public void ThreeFingerSwipeTogglesTheSignalWindowWithOneRowPerCallback()
 	{
 		DebugStationSignal.dataActiveSignals.Clear();
-		StationSignal signal = new StationSignal();
-		StationSignalDebugData data = new StationSignalDebugData(signal, "Castle", 10);
-		data.callbackDebug.Add(new StationSignalCallbackDebugData(signal, null, "Tavern", 20));
-		data.callbackDebug.Add(new StationSignalCallbackDebugData(signal, null, "Chest", 30));
-		DebugStationSignal.dataActiveSignals.Add(data);
-		DebugStationSignal.dataActiveSignals.Add(new StationSignalDebugData(new StationSignal(), "Offer", 40));
-		DebugStationSignal.dirty = true;
 		Start("DebugScene");
 
 		Run("touch Moved:0,60 Moved:0,60", "wait 0.3");
@@ -29,17 +22,20 @@ public class SceneTests : HostTest
 		Run("touch Moved:0,40 Moved:0,40 Moved:0,40", "wait 0.1");
 		Assert.True(Host.Find("SignalWindow"));
 
+		// The scene's signals, each with where it was made and one row per callback still registered.
 		Transform content = Get<Transform>("Content");
 		DebugWindowSignal[] windows = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<DebugWindowSignal>()).ToArray();
-		Assert.Equal("Signal | From: Castle:10", windows[0].mainText.text);
-		Assert.Equal("\tCallback | From: Chest:30", windows[0].transform.GetChild(2).GetComponent<Text>().text);
-		Assert.Equal(-70f, ((RectTransform)windows[0].transform.GetChild(2)).anchoredPosition.y);
-		Assert.Equal(-110f, ((RectTransform)windows[1].transform).anchoredPosition.y);
+		string[][] texts = windows.Select(w => Enumerable.Range(0, w.transform.childCount).Select(i => w.transform.GetChild(i).GetComponent<Text>().text).ToArray()).ToArray();
+		int save = System.Array.FindIndex(texts, t => t[0] == "Signal | From: StationTimeManager:9");
+		Assert.Equal(new[] { "\tCallback | From: TavernController:164", "\tCallback | From: StationTimer:55" }, texts[save].Skip(1));
+		Assert.Equal(-70f, ((RectTransform)windows[save].transform.GetChild(2)).anchoredPosition.y);
+		Assert.Equal(((RectTransform)windows[save].transform).anchoredPosition.y - 110f, ((RectTransform)windows[save + 1].transform).anchoredPosition.y);
+		// The sample's callbacks were used up or removed.
+		Assert.Equal(new[] { "Signal | From: SignalsTest:13" }, texts.Last());
 
 		// Held, it fires once; lifted and swiped again, it closes.
 		Run("wait 0.2", "touch Ended Ended Ended", "wait 0.1", "touch Moved:0,40 Moved:0,40 Moved:0,40", "wait 0.1");
 		Assert.False(Host.Find("SignalWindow"));
-		DebugStationSignal.dataActiveSignals.Clear();
 	}
 
 	[Fact]
