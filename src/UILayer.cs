@@ -19,7 +19,8 @@ public struct UILayer
 	public static bool operator ==(UILayer a, UILayer b)
 	{
 		// Reference comparison, so a layer whose object was destroyed still differs from the empty slot.
-		return a.index == b.index && ReferenceEquals(a.instance, b.instance) && a.disableLastLayer == b.disableLastLayer;
+		// The index is left out: an entry that the stack shifted down is still the layer it was.
+		return ReferenceEquals(a.instance, b.instance) && a.disableLastLayer == b.disableLastLayer;
 	}
 
 	public static bool operator !=(UILayer a, UILayer b)
@@ -34,6 +35,6 @@ public struct UILayer
 
 	public override int GetHashCode()
 	{
-		return index ^ ((object)instance == null ? 0 : instance.GetHashCode());
+		return (object)instance == null ? 0 : instance.GetHashCode();
 	}
 }

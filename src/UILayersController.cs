@@ -96,8 +96,8 @@ public class UILayersController : MonoBehaviour
 				layer.instance.SetActive(false);
 			}
 			this.layerClosed.Dispatch(layer);
-			// Closing below the top shifts every entry above it down one slot, stopping at the
-			// first empty slot or the array end.
+			// Closing below the top shifts every entry above it down one slot, with its new index,
+			// stopping at the first empty slot or the array end, and empties the slot freed on top.
 			if (layer.index != this.currentLayerIndex)
 			{
 				bool flag2 = true;
@@ -105,9 +105,11 @@ public class UILayersController : MonoBehaviour
 				while (flag2)
 				{
 					this.layers[j - 1] = this.layers[j];
+					this.layers[j - 1].index = j - 1;
 					j++;
 					flag2 = (j < MAX_LAYER_COUNT && this.layers[j] != default(UILayer));
 				}
+				this.layers[j - 1] = default(UILayer);
 			}
 			this.currentLayerIndex--;
 			// Only a layer opened with disableLastLayer re-shows the entry now on top and raises

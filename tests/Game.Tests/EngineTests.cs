@@ -132,7 +132,7 @@ public class EngineTests : HostTest
 	{
 		Start("DebugScene");
 		UILayersController layers = Get<UILayersController>("UI");
-		GameObject[] windows = Enumerable.Range(0, 4).Select(i => new GameObject("Window" + i)).ToArray();
+		GameObject[] windows = Enumerable.Range(0, 5).Select(i => new GameObject("Window" + i)).ToArray();
 		int opened = 0;
 		UILayer closed = default(UILayer);
 		layers.layerOpened.AddCallback(l => opened++);
@@ -141,26 +141,31 @@ public class EngineTests : HostTest
 		layers.SetBaseLayer(windows[0]);
 		layers.AddLayer(windows[1]);
 		layers.AddLayer(windows[2]);
-		Assert.Equal(2, layers.currentLayerIndex);
+		UILayer top = layers.AddLayer(windows[3]);
+		Assert.Equal(3, layers.currentLayerIndex);
 		Assert.False(layers.CloseLayer(0));
 
-		// Closing below the top shifts the top down a slot.
+		// Closing below the top, twice, shifts the entries above down a slot each time.
 		Assert.True(layers.CloseLayer(1));
-		Assert.Same(windows[1], closed.instance);
-		Assert.False(windows[1].activeSelf);
+		Assert.True(layers.CloseLayer(1));
+		Assert.Same(windows[2], closed.instance);
+		Assert.Equal(1, closed.index);
+		Assert.False(windows[1].activeSelf || windows[2].activeSelf);
 		Assert.Equal(1, layers.currentLayerIndex);
-		Assert.Same(windows[2], layers.currentLayer.instance);
+		Assert.True(layers.currentLayer == top);
+		Assert.Equal(1, layers.currentLayer.index);
+		Assert.True(layers.layers[2] == default(UILayer));
 
 		// A layer that hid the one below shows it again when it closes.
-		layers.AddLayer(windows[3], true);
-		Assert.False(windows[2].activeSelf);
+		layers.AddLayer(windows[4], true);
+		Assert.False(windows[3].activeSelf);
 		layers.CloseLastLayer();
-		Assert.True(windows[2].activeSelf);
-		Assert.Equal(4, opened);
+		Assert.True(windows[3].activeSelf);
+		Assert.Equal(5, opened);
 
 		layers.CloseAllLayers();
 		Assert.True(layers.onBaseLayer);
-		Assert.False(windows[2].activeSelf);
+		Assert.False(windows[3].activeSelf);
 		Assert.True(windows[0].activeSelf);
 	}
 }
