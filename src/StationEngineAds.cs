@@ -19,7 +19,8 @@ public class StationEngineAds : AbstractStationEngineComponent
 	}
 
 	/// <summary>
-	/// Shows a loaded ad; when none is ready it asks the provider to load one for the next time.
+	/// Shows a loaded ad; then the provider's routine check asks for a fresh one for the next time
+	/// (showing uses the ad up), or again when none was ready.
 	/// </summary>
 	public void ShowInterstitial(StationEngineFirebase.AnalyticsAdsPosition position)
 	{
@@ -33,9 +34,6 @@ public class StationEngineAds : AbstractStationEngineComponent
 		{
 			provider.ShowInterstitial(position);
 		}
-		else
-		{
-			provider.CheckRoutine();
-		}
+		provider.CheckRoutine();
 	}
 }

@@ -142,9 +142,10 @@ public class ChallengeTests : HostTest
 		string shown = Run("click StationEngineAds ShowInterstitial Map");
 		Assert.Contains("OGURY - onAdDisplayed", shown);
 		Assert.Contains("ad type=Interstitial action=Impression position=Map provider=Ogury", shown);
-		// The shown ad is used up: the next call only loads one for the time after.
-		Assert.DoesNotContain("onAdDisplayed", Run("click StationEngineAds ShowInterstitial Map"));
-		Assert.Contains("onAdDisplayed", Run("click StationEngineAds ShowInterstitial Map"));
+		// The shown ad is used up; the routine check asks for a fresh one, so the next win shows one too.
+		string next = Run("scene DailyMissionScene", EXPIRE_ALL, "wait 2.1");
+		Assert.Contains("OGURY - onAdDisplayed", next);
+		Assert.Contains("action=Impression", next);
 
 		StartChallenge("set gpgWarningPassed 1", "set vipUser 1");
 		string vip = Run(EXPIRE_ALL, "wait 2.1");
