@@ -192,7 +192,8 @@ namespace UnityEngine
 	{
 		/// <summary>
 		/// The game's frames from the caller outwards, one a line as Unity writes them on the game's Windows
-		/// editor ("Type:Method(Args) (at dir\File.cs:line)"), stopping where the engine or the runtime called in.
+		/// editor ("Type:Method(Args) (at dir\File.cs:line)"), from the first game frame (the runtime's own helpers
+		/// inside are skipped as the engine's are), stopping where the engine or the runtime called in.
 		/// </summary>
 		public static string ExtractStackTrace()
 		{
@@ -208,7 +209,7 @@ namespace UnityEngine
 				var method = frame.GetMethod();
 				string space = method?.DeclaringType?.Namespace;
 				bool engine = method == null || space != null && space.StartsWith("UnityEngine");
-				if (!inGame && engine)
+				if (!inGame && (engine || frame.GetFileName() == null))
 				{
 					continue;
 				}

@@ -112,13 +112,19 @@ public class ServiceTests : HostTest
 	}
 
 	[Fact]
-	public void CrashReportsAGameExceptionOnce()
+	public void CrashReportsEachGameExceptionOnce()
 	{
 		StartReporting();
 		RaygunClient.Report[] sent = Sent(() => Run("click StationEngineIAP GetOfferID 9", "click StationEngineIAP GetOfferID 7"));
 		Assert.Single(sent);
 		Assert.StartsWith("IndexOutOfRangeException", sent[0].message);
 		Assert.Equal(new[] { "Exception", "ErrorCount_0", "Android" }, sent[0].tags);
+
+		// Thrown inside the runtime's helpers (a list indexer, a number parse): each trace starts at the game's frame.
+		string[] helpers = { "click TavernController AvailableToChallengeIndex -1", "click UIHeroSelector set_heroData @Heroes/Hero_4" };
+		sent = Sent(() => Run(new[] { "set heroeLvl x", "open UI/HeroSelector" }.Concat(helpers).Concat(helpers).ToArray()));
+		Assert.Equal(new[] { "ArgumentOutOfRangeException", "FormatException" }, sent.Select(r => r.message.Split(':')[0]));
+		Assert.Equal(new[] { "ErrorCount_1", "ErrorCount_2" }, sent.Select(r => r.tags[1]));
 	}
 
 	[Fact]
