@@ -1,8 +1,11 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
 /// Counts down in real time from configuration.time to 0, where it stays and dispatches onFinish
-/// once. The value left is saved under saveKey on each StationTimeManager save.
+/// once. The value left is saved under saveKey on each StationTimeManager save, with the moment of
+/// the save (UTC) under saveKey + "SavedAt", so the time also runs down while the game is closed.
 /// </summary>
 public class StationTimer : MonoBehaviour
 {
@@ -20,8 +23,8 @@ public class StationTimer : MonoBehaviour
 	private StationTimeManager timeManager;
 
 	/// <summary>
-	/// Seconds left. Read from saveKey on first use (a new save starts at configuration.time), so a
-	/// value set in another Awake is kept whatever the Awake order.
+	/// Seconds left. Read from saveKey on first use (a new save starts at configuration.time), less the
+	/// time passed since the save, so a value set in another Awake is kept whatever the Awake order.
 	/// </summary>
 	public float currentValue
 	{
@@ -30,6 +33,14 @@ public class StationTimer : MonoBehaviour
 			if (secondsLeft == null)
 			{
 				secondsLeft = PlayerPrefs.GetFloat(saveKey, configuration.time);
+				string savedAt = PlayerPrefs.GetString(saveKey + "SavedAt", "");
+				if (savedAt != "" && secondsLeft > 0f)
+				{
+					// A timer that ran out while the game was closed keeps the least time left, so
+					// its first frame finishes it and dispatches onFinish as in play.
+					double closedSeconds = (DateTime.UtcNow - DateTime.Parse(savedAt, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind)).TotalSeconds;
+					secondsLeft = Mathf.Max(secondsLeft.Value - (float)closedSeconds, float.Epsilon);
+				}
 			}
 			return secondsLeft.Value;
 		}
@@ -64,6 +75,7 @@ public class StationTimer : MonoBehaviour
 	void Save()
 	{
 		PlayerPrefs.SetFloat(saveKey, currentValue);
+		PlayerPrefs.SetString(saveKey + "SavedAt", DateTime.UtcNow.ToString("o"));
 	}
 
 	void OnDestroy()

@@ -65,6 +65,13 @@ public class TavernTests : HostTest
 		Assert.Equal(0, Tavern.hasWonDaily);
 		Assert.Equal("icon_mission", Sprite("Icon"));
 		Assert.True(Get<Image>("Glow").enabled);
+
+		// Saved with ten minutes left an hour ago: the timer ran out while the game was closed.
+		StartMain("set firstTime 1", "set fixedCurrentChallenge 0", "set hasWonDaily 1", "set hasClaimedReward 1", "set DailyChallengeTimer 600.0",
+			"set DailyChallengeTimerSavedAt " + System.DateTime.UtcNow.AddHours(-1).ToString("o"));
+		Assert.True(Tavern.CheckTimerReady());
+		Assert.True(Tavern.newMissionAvailable);
+		Assert.Equal(0, Tavern.hasWonDaily);
 	}
 
 	[Fact]
