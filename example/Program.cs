@@ -141,7 +141,7 @@ public static class Host
 
 	/// <summary>
 	/// What a button wired in a scene does: METHOD (any access level, with its ARGs) on the component that
-	/// has it; with no METHOD, the object's Button, if it is interactable.
+	/// has it, the component of type OBJECT first; with no METHOD, the object's Button, if it is interactable.
 	/// </summary>
 	static void Click(string name, string method, string[] arguments)
 	{
@@ -162,7 +162,7 @@ public static class Host
 			EngineLoop.Call(button.onClick.Invoke);
 			return;
 		}
-		foreach (Component component in target.GetComponents<Component>())
+		foreach (Component component in target.GetComponents<Component>().OrderBy(c => c.GetType().Name != name))
 		{
 			MethodInfo found = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
 				.FirstOrDefault(m => m.Name == method && m.GetParameters().Length == arguments.Length);
@@ -222,7 +222,7 @@ public static class Host
 		{
 			IEnumerable<MemberInfo> members = component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
 				.Concat<MemberInfo>(component.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanWrite
-					&& p.DeclaringType.Namespace.StartsWith("UnityEngine") && p.DeclaringType != typeof(Component) && p.Name != "parent"))
+					&& (p.DeclaringType.Namespace ?? "").StartsWith("UnityEngine") && p.DeclaringType != typeof(Component) && p.Name != "parent"))
 				.Where(m => m.DeclaringType != typeof(UnityEngine.Object));
 			Console.WriteLine(component.GetType().Name + ": " + string.Join(", ", members.Select(m => m.Name + "="
 				+ Describe(m is FieldInfo f ? f.GetValue(component) : ((PropertyInfo)m).GetValue(component)))));
