@@ -147,6 +147,12 @@ public class StationSignal
 			
 			handle.callback();
 
+			// A callback that removed the next node leaves nextNode detached, so it is read again.
+			if (nextNode != null && nextNode.List == null && node.List == callbackList)
+			{
+				nextNode = node.Next;
+			}
+
 			if (handle.dispatchCount != (-1))
 			{
 				handle.dispatchCount--;
@@ -154,8 +160,7 @@ public class StationSignal
 				if (handle.dispatchCount <= 0)
 				{
 					// The callback may have removed itself or been cleared; Contains avoids
-					// removing a detached node, but a node removed by the callback still leaves
-					// nextNode pointing into a detached chain.
+					// removing a detached node.
 					if (callbackList.Contains(node.Value))
 					{
 						RemoveNode(node);

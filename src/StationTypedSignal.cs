@@ -94,8 +94,7 @@ public class StationTypedSignal<T>
 	}
 	
 	/// <summary>
-	/// Unlike StationSignal there is no empty-list early return and no Contains check before
-	/// removal.
+	/// Unlike StationSignal there is no empty-list early return.
 	/// </summary>
 	public void Dispatch(T value)
 	{
@@ -110,15 +109,23 @@ public class StationTypedSignal<T>
 			
 			handle.callback(value);
 
+			// A callback that removed the next node leaves nextNode detached, so it is read again.
+			if (nextNode != null && nextNode.List == null && node.List == callbackList)
+			{
+				nextNode = node.Next;
+			}
+
 			if (handle.dispatchCount != (-1))
 			{
 				handle.dispatchCount--;
 
 				if (handle.dispatchCount <= 0)
 				{
-					// LinkedList.Remove throws if the callback already removed this node from the
-					// list.
-					callbackList.Remove(node);
+					// The callback may have removed itself already.
+					if (callbackList.Contains(node.Value))
+					{
+						callbackList.Remove(node);
+					}
 				}
 			}
 

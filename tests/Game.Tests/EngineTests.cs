@@ -43,6 +43,24 @@ public class EngineTests : HostTest
 		signal.Dispatch();
 		Assert.Equal(2, calls);
 		Assert.Empty(signal.callbackList);
+
+		// A callback that removes the next one leaves the rest of the dispatch running.
+		StationSignal.SignalCallback removed = () => calls += 100;
+		signal.AddCallback(() => signal.RemoveCallback(removed));
+		signal.AddCallback(removed);
+		signal.AddCallback(count);
+		signal.Dispatch();
+		Assert.Equal(3, calls);
+
+		// A typed single callback that removes itself leaves the dispatch going on to the next.
+		StationTypedSignal<int> typed = new StationTypedSignal<int>();
+		int received = 0;
+		StationTypedSignal<int>.SignalTypedCallback self = null;
+		self = value => typed.RemoveCallback(self);
+		typed.AddSingleCallback(self);
+		typed.AddCallback(value => received = value);
+		typed.Dispatch(3);
+		Assert.Equal(3, received);
 	}
 
 	[Fact]
