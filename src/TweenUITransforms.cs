@@ -85,7 +85,7 @@ public class TweenUITransforms : MonoBehaviour
 		// parented to from.
 		if (ltDescr != null)
 		{
-			ltDescr.setOnComplete(TweenCompleted);
+			ltDescr.setOnComplete(() => TweenCompleted(to));
 		}
 	}
 	
@@ -103,13 +103,11 @@ public class TweenUITransforms : MonoBehaviour
 		RunTween(toTransform, fromTransform, tweenToFromTime, tweenToFromType);
 	}
 
-	void TweenCompleted()
+	void TweenCompleted(RectTransform to)
 	{
-		// Target is reparented to toTransform even after TweenToFrom, whose destination is
-		// fromTransform.
 		onTweenCompleted.Dispatch();
 
-		// Parent to toTransform
-		target.transform.SetParent(toTransform, true);
+		// Parent to the destination
+		target.transform.SetParent(to, true);
 	}
 }

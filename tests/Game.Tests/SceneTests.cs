@@ -158,6 +158,7 @@ public class SceneTests : HostTest
 		Assert.Equal(tween.toTransform.position, tween.target.transform.position);
 		Assert.Equal(new Vector3(2f, 2f, 2f), tween.target.transform.localScale);
 		Run("click TweenPanel TweenToFrom", "wait 1");
+		Assert.Same(tween.fromTransform, tween.target.transform.parent);
 		Assert.Equal(tween.fromTransform.position, tween.target.transform.position);
 		Assert.Equal(Vector3.one, tween.target.transform.localScale);
 		Assert.Equal(2, completed);
