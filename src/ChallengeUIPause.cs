@@ -82,7 +82,7 @@ public class ChallengeUIPause : MonoBehaviour
 
 		// Escape closes the window only while it is the top layer, so the dialogs above it get the
 		// key first.
-		if (Input.GetKeyDown(KeyCode.Escape) && uiLayersController.currentLayer == layer)
+		if (Input.GetKeyDown(KeyCode.Escape) && uiLayersController.currentLayer == layer && !uiLayersController.layerClosedThisFrame)
 		{
 			CloseWindow();
 		}

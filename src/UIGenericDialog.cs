@@ -100,7 +100,7 @@ public class UIGenericDialog : MonoBehaviour
 			}
 		}
 		//else if current layer, press esc to close this
-		else if (Input.GetKeyDown(KeyCode.Escape) && uiLayersController.currentLayer == layer)
+		else if (Input.GetKeyDown(KeyCode.Escape) && uiLayersController.currentLayer == layer && !uiLayersController.layerClosedThisFrame)
 		{
 			ButtonClose();
 		}

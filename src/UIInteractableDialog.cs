@@ -91,8 +91,9 @@ public class UIInteractableDialog : MonoBehaviour
 
 	private void Update()
 	{
-		// Escape counts as cancel, and only for the topmost layer.
-		if (Input.GetKeyDown(KeyCode.Escape) && uiLayersController.currentLayer == layer)
+		// Escape counts as cancel, and only for the topmost layer, not for the one that a close
+		// earlier in this frame brought to the top.
+		if (Input.GetKeyDown(KeyCode.Escape) && uiLayersController.currentLayer == layer && !uiLayersController.layerClosedThisFrame)
 		{
 			ButtonCancel();
 		}

@@ -68,7 +68,10 @@ public class ChallengeTests : HostTest
 		Run("click ChallengeUIPause ButtonResetPause", "key Escape", "wait 0.1");
 		Assert.False(Active("CanvasGenericDialogInteracteable"));
 		Assert.True(Active("CanvasChallengePause"));
+		// The Escape of the frame in which the dialog closed is not the window's.
 		Run("click ChallengeUIPause ButtonBackPause", "click UIInteractableDialog ButtonCancel", "key Escape", "wait 0.1");
+		Assert.True(Active("CanvasChallengePause"));
+		Run("key Escape", "wait 0.1");
 		Assert.False(Active("CanvasChallengePause"));
 		Assert.Equal(1f, Time.timeScale);
 
