@@ -17,13 +17,15 @@ public class AndroidUtils
         int size = appList.Call<int>("size");
         for (int i = 0; i < size; i++)
         {
-            AndroidJavaObject app = appList.Call<AndroidJavaObject>("get", i);
-            string packageName = app.Get<string>("packageName");
-
-            // Ordinal-style exact match via CompareTo; package names are case sensitive.
-            if(packageName.CompareTo(package) == 0)
+            using (AndroidJavaObject app = appList.Call<AndroidJavaObject>("get", i))
             {
-                return true;
+                string packageName = app.Get<string>("packageName");
+
+                // Ordinal-style exact match via CompareTo; package names are case sensitive.
+                if(packageName.CompareTo(package) == 0)
+                {
+                    return true;
+                }
             }
         }
         return false;

@@ -8,9 +8,11 @@ public class MD5Utils
     /// </summary>
     public static string GetMD5StringHash(string input)
     {
-        MD5 md5Hash = MD5.Create();
-        
-        byte[] data = md5Hash.ComputeHash(Encoding.UTF8.GetBytes(input));
+        byte[] data;
+        using (MD5 md5Hash = MD5.Create())
+        {
+            data = md5Hash.ComputeHash(Encoding.UTF8.GetBytes(input));
+        }
 		
         StringBuilder sb = new StringBuilder();
 		

@@ -223,8 +223,6 @@ public class TavernUIController : MonoBehaviour
 
 			SetWindow();
 	        
-			// Separators are added as new children each time this runs, so repeated refreshes add
-			// more of them.
 			SetProgressBarSeparators(weeklyProgressBarFill.gameObject, ConfigPrefsController.maxAmountOfDailies);
 		}
 	}
@@ -390,6 +388,9 @@ public class TavernUIController : MonoBehaviour
 		{
 			animatedSilverGlow = rewardGlowSilver[index];
 			animatedGoldGlow = rewardGlowGold[index];
+			// The rotations of an earlier refresh are stopped first, so they don't stack.
+			LeanTween.cancel(animatedSilverGlow);
+			LeanTween.cancel(animatedGoldGlow);
 			LeanTween.rotateAround(animatedSilverGlow, Vector3.back, 360f, 5f).setLoopClamp().setIgnoreTimeScale(true);
 			LeanTween.rotateAround(animatedGoldGlow, Vector3.forward, 360f, 5f).setLoopClamp().setIgnoreTimeScale(true);
 		}
@@ -462,10 +463,12 @@ public class TavernUIController : MonoBehaviour
 			uIController.UpdateUIGems(false);
 		}
 
-		float currentProgress = (float)tavernController.dailiesCompleted /(float) ConfigPrefsController.maxAmountOfDailies;
+		// After the week's last day the count is back at 0, and the bar fills to complete.
+		int dailiesShown = tavernController.dailiesCompleted == 0 ? ConfigPrefsController.maxAmountOfDailies : tavernController.dailiesCompleted;
+		float currentProgress = (float)dailiesShown /(float) ConfigPrefsController.maxAmountOfDailies;
 		// Animates from the previous day's fill to the current one, e.g. with 3 of 7 days, from
 		// 2/7 to 3/7.
-		float initProgress = ((float)tavernController.dailiesCompleted - 1) / (float)ConfigPrefsController.maxAmountOfDailies;
+		float initProgress = ((float)dailiesShown - 1) / (float)ConfigPrefsController.maxAmountOfDailies;
 	    
 		LeanTween.value(gameObject, initProgress, currentProgress, 2f).setOnUpdate
 		(
@@ -495,6 +498,15 @@ public class TavernUIController : MonoBehaviour
 		float barWidth = progressBar.GetComponent<RectTransform>().rect.width;
 		float barOffset = progressBar.GetComponent<RectTransform>().rect.width / amountSeparators;
 		float barHeight = progressBar.GetComponent<RectTransform>().rect.height;
+		// The separators of an earlier refresh are taken off, so they don't pile up.
+		for (int i = 0; i < progressBar.transform.childCount; i++)
+		{
+			GameObject child = progressBar.transform.GetChild(i).gameObject;
+			if (child.name.StartsWith("ProgressBarSeparator"))
+			{
+				Destroy(child);
+			}
+		}
 		// Separators are drawn only for 10 or fewer segments; one segment needs no separator.
 		if (amountSeparators <= 10)
 		{

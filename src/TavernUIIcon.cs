@@ -314,7 +314,10 @@ public class TavernUIIcon : MonoBehaviour
             this.glowImage.enabled = true;
             float time = 0.4f;
             LeanTweenType easeType = LeanTweenType.easeInOutSine;
-            // Alpha ping-pongs to 0.25 every 0.4 s and keeps running while timeScale is 0.
+            // Alpha ping-pongs to 0.25 every 0.4 s and keeps running while timeScale is 0. The pulse
+            // of an earlier refresh is stopped and restarts from full alpha, so pulses don't pile up.
+            LeanTween.cancel(glowImage.gameObject);
+            glowImage.color = Color.white;
             LeanTween.color(glowImage.GetComponent<RectTransform>(), new Color(1, 1, 1, 0.25f), time).setEase(easeType).setLoopPingPong().setIgnoreTimeScale(true);
         }
         else
