@@ -44,13 +44,12 @@ public class UILayersController : MonoBehaviour
 	public void SetBaseLayer(GameObject baseObject)
 	{
 		// Clears every slot without deactivating or destroying their objects.
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < MAX_LAYER_COUNT; i++)
 		{
 			this.layers[i] = default(UILayer);
 		}
 		baseObject.SetActive(true);
-		UILayer value = new UILayer(0, baseObject, false);
-		this.layers[0] = value;
+		this.layers[0] = new UILayer(0, baseObject, false);
 		this.currentLayerIndex = 0;
 	}
 
@@ -61,15 +60,14 @@ public class UILayersController : MonoBehaviour
 		{
 			if (disableLastLayer)
 			{
-				UILayer uILayer = this.layers[this.currentLayerIndex];
-				uILayer.instance.SetActive(false);
+				this.layers[this.currentLayerIndex].instance.SetActive(false);
 			}
 			this.currentLayerIndex++;
 			newLayer.SetActive(true);
-			UILayer uILayer2 = new UILayer(this.currentLayerIndex, newLayer, disableLastLayer);
-			this.layers[this.currentLayerIndex] = uILayer2;
-			this.layerOpened.Dispatch(uILayer2);
-			return uILayer2;
+			UILayer layer = new UILayer(this.currentLayerIndex, newLayer, disableLastLayer);
+			this.layers[this.currentLayerIndex] = layer;
+			this.layerOpened.Dispatch(layer);
+			return layer;
 		}
 		return default(UILayer);
 	}
@@ -82,8 +80,8 @@ public class UILayersController : MonoBehaviour
 
 	public bool CloseLayer(UILayer layer, bool destroyLayer = false)
 	{
-		bool flag = layer.index > 0 && layer.instance != null;
-		if (flag)
+		bool closed = layer.index > 0 && layer.instance != null;
+		if (closed)
 		{
 			this.layerClosedThisFrame = true;
 			this.layers[layer.index] = default(UILayer);
@@ -100,14 +98,14 @@ public class UILayersController : MonoBehaviour
 			// stopping at the first empty slot or the array end, and empties the slot freed on top.
 			if (layer.index != this.currentLayerIndex)
 			{
-				bool flag2 = true;
+				bool moreAbove = true;
 				int j = layer.index + 1;
-				while (flag2)
+				while (moreAbove)
 				{
 					this.layers[j - 1] = this.layers[j];
 					this.layers[j - 1].index = j - 1;
 					j++;
-					flag2 = (j < MAX_LAYER_COUNT && this.layers[j] != default(UILayer));
+					moreAbove = (j < MAX_LAYER_COUNT && this.layers[j] != default(UILayer));
 				}
 				this.layers[j - 1] = default(UILayer);
 			}
@@ -121,7 +119,7 @@ public class UILayersController : MonoBehaviour
 				this.layerOpened.Dispatch(layer);
 			}
 		}
-		return flag;
+		return closed;
 	}
 
 	public bool CloseLastLayer(bool destroyLayer = false)
@@ -129,11 +127,11 @@ public class UILayersController : MonoBehaviour
 		return this.CloseLayer(this.currentLayerIndex, destroyLayer);
 	}
 
-	public void CloseAllLayers(bool destroyLayerers = false)
+	public void CloseAllLayers(bool destroyLayers = false)
 	{
 		while (this.currentLayerIndex > 0)
 		{
-			this.CloseLastLayer(destroyLayerers);
+			this.CloseLastLayer(destroyLayers);
 		}
 	}
 }
