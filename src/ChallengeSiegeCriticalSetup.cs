@@ -19,7 +19,7 @@ public class ChallengeSiegeCriticalSetup : MonoBehaviour
         int criticalCount = Mathf.Clamp(Mathf.FloorToInt(enemyData.criticalPoints), 0, criticalPoints.Length);
         // Rounded up to two decimals: 3 points give ceil(33.33)/100 = 0.34. With zero points this
         // divides by zero, but the loop below does not run.
-        float damageMultiplier = Mathf.Ceil(1f / (float)criticalCount * 100f) / 100f;
+        float damageMultiplier = Mathf.Ceil(1f / criticalCount * 100f) / 100f;
 
         for (int i = 0; i < criticalPoints.Length; i++)
         {

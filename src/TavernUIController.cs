@@ -87,7 +87,7 @@ public class TavernUIController : MonoBehaviour
 	#endregion
 	#region cache values
 	private TavernController tavernController;
-	private UIController uIController;
+	private UIController uiController;
 	private SfxUIController sfxController;
 	private UpgradesController upgradesController;
 	private TavernUIIcon tavernUIIcon;
@@ -104,7 +104,7 @@ public class TavernUIController : MonoBehaviour
 	public void Awake()
 	{
 		tavernController = StationInjector.the.InjectInstance<TavernController>();
-		uIController = StationInjector.the.InjectInstance<UIController>();
+		uiController = StationInjector.the.InjectInstance<UIController>();
 		sfxController = StationInjector.the.InjectInstance<SfxUIController>();
 		upgradesController = StationInjector.the.InjectInstance<UpgradesController>();
 		tavernUIIcon = StationInjector.the.InjectInstance<TavernUIIcon>();
@@ -118,7 +118,7 @@ public class TavernUIController : MonoBehaviour
 		// won daily is unclaimed.
 		tavernController.moveToIcon = false;
 
-		weeklyProgressBarFill.fillAmount = (float)tavernController.dailiesCompleted/(float)ConfigPrefsController.maxAmountOfDailies;
+		weeklyProgressBarFill.fillAmount = (float)tavernController.dailiesCompleted/ConfigPrefsController.maxAmountOfDailies;
 
 		UpdateWindow();
 
@@ -233,10 +233,10 @@ public class TavernUIController : MonoBehaviour
 		{
 			tavernUIIcon = StationInjector.the.InjectInstance<TavernUIIcon>();
 		}
-		uIController.UpdateUIGems(false);
+		uiController.UpdateUIGems(false);
 		uiLayersController.CloseLastLayer(false);
 		sfxController.PlaySound(SfxUI.ClickClose);
-		uIController.BackFromUpgradeWindow();
+		uiController.BackFromUpgradeWindow();
 		tavernController.hasNewMission = 0;
 		tavernUIIcon.UpdateTavernIcon();
 		Destroy(gameObject);
@@ -284,7 +284,7 @@ public class TavernUIController : MonoBehaviour
 			tavernController.weekliesCompleted += 1;
 			tavernController.dailiesCompleted = 0;
 
-			//Step 3.1 - Add data about the reset of dailies
+			//Add data about the reset of dailies
 			tavernController.challengesCompleted = 0;
 		}
         
@@ -331,7 +331,7 @@ public class TavernUIController : MonoBehaviour
 			if (tavernController.CheckClaimedReward() && !tavernController.CheckTimerReady())
 			{
 				descriptionText.text = ScriptLocalization.Get("TAVERN/timer_pending");
-				challengeText.text = challengeText.text = StationTimeUtils.GetFormattedTimeAsClock((tavernController.tavernTimer.currentValue) * 1000f);
+				challengeText.text = StationTimeUtils.GetFormattedTimeAsClock((tavernController.tavernTimer.currentValue) * 1000f);
 				notificationObject.SetActive(true);
 				descriptionText.rectTransform.offsetMin = descriptionTextNotification;
 			}
@@ -460,15 +460,15 @@ public class TavernUIController : MonoBehaviour
 			{
 				Instantiate(Resources.Load("Canvas/CanvasCrystalIAP"));
 			}
-			uIController.UpdateUIGems(false);
+			uiController.UpdateUIGems(false);
 		}
 
 		// After the week's last day the count is back at 0, and the bar fills to complete.
 		int dailiesShown = tavernController.dailiesCompleted == 0 ? ConfigPrefsController.maxAmountOfDailies : tavernController.dailiesCompleted;
-		float currentProgress = (float)dailiesShown /(float) ConfigPrefsController.maxAmountOfDailies;
+		float currentProgress = (float)dailiesShown / ConfigPrefsController.maxAmountOfDailies;
 		// Animates from the previous day's fill to the current one, e.g. with 3 of 7 days, from
 		// 2/7 to 3/7.
-		float initProgress = ((float)dailiesShown - 1) / (float)ConfigPrefsController.maxAmountOfDailies;
+		float initProgress = ((float)dailiesShown - 1) / ConfigPrefsController.maxAmountOfDailies;
 	    
 		LeanTween.value(gameObject, initProgress, currentProgress, 2f).setOnUpdate
 		(

@@ -15,8 +15,8 @@ public class UIWindowResetXP : MonoBehaviour
 		uiLayersController = StationInjector.the.InjectInstance<UILayersController>();
 		// Level is clamped to 0..10, so the price stops growing past level 10; with a per-level
 		// cost of 50, level 14 costs 500.
-		int num = Mathf.Clamp(PlayerPrefs.GetInt("playerLevel"), 0, 10);
-		priceForReset = (int)((float)num * ConfigPrefsController.generalResetCostPerLevel);
+		int level = Mathf.Clamp(PlayerPrefs.GetInt("playerLevel"), 0, 10);
+		priceForReset = (int)(level * ConfigPrefsController.generalResetCostPerLevel);
 		textPrice.text = priceForReset.ToString("###,###,##0");
 		// Price and button state are computed once in Awake and don't refresh while the window is
 		// open.
