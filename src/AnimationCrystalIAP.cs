@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,7 +40,7 @@ public class AnimationCrystalIAP : MonoBehaviour
 		float time = 1.5f;
 		// Rotation shares the move's delay and duration so both land together; only the move
 		// chains the fade.
-		LeanTween.move(transformCrystal, targetPosition, time).setDelay(delay).setEase(tweenEaseSelected).setOnComplete((Action)AnimationStepDissapear);
+		LeanTween.move(transformCrystal, targetPosition, time).setDelay(delay).setEase(tweenEaseSelected).setOnComplete(AnimationStepDissapear);
 		LeanTween.rotateAroundLocal(transformCrystal, Vector3.forward, targetRotation, time).setDelay(delay).setEase(tweenEaseSelected);
 	}
 
@@ -52,7 +51,7 @@ public class AnimationCrystalIAP : MonoBehaviour
 		LeanTween.value(base.gameObject, Color.white, endValue, 0.5f).setOnUpdate(delegate(Color val)
 		{
 			imageCrystal.color = val;
-		}).setOnComplete((Action)AnimationStepDestroy);
+		}).setOnComplete(AnimationStepDestroy);
 	}
 
 	private void AnimationStepDestroy()

@@ -1,5 +1,4 @@
 using I2.Loc;
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,7 +37,7 @@ public class AnimationUnlockCharacter : MonoBehaviour
 			textName.text = ConfigPrefsController.GetMercenaryName(this.characterIndex);
 		}
 		// Unscaled time, so the overlay still closes after 3 s while the game is paused.
-		LeanTween.delayedCall(timeToDestroy, (Action)CloseLayer).setIgnoreTimeScale(useUnScaledTime: true);
+		LeanTween.delayedCall(timeToDestroy, CloseLayer).setIgnoreTimeScale(useUnScaledTime: true);
 		uiLayersController.AddLayer(base.gameObject, disableLastLayer: false);
 	}
 

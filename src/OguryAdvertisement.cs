@@ -97,8 +97,7 @@ public class OguryProvider
 
 	public bool CheckReady()
 	{
-		bool isReady = this.isLoaded;
-		return isReady;
+		return this.isLoaded;
 	}
 	
 	/// <summary>
