@@ -125,7 +125,7 @@ public class UIHeroSelector : MonoBehaviour
         }
         else
         {
-            uiController.ButtonPressStore(0);
+            uiController.ButtonPressStore((int)StoreMenuPanels.Gems);
         }
     }
 
